@@ -117,8 +117,8 @@ public class AssetBundleConfigFileUtility : MonoBehaviour
 
 		if( m_www.isDone )
 		{
-			// Can pass null on malformed or empty text, unlike the other loads.
-			AssetBundleConfigFile assetBundleConfigFile = JsonUtility.FromJson< AssetBundleConfigFile >( m_www.text );
+			// Empty text parses to null, so the fallback keeps callers from getting null.
+			AssetBundleConfigFile assetBundleConfigFile = JsonUtility.FromJson< AssetBundleConfigFile >( m_www.text ) ?? new AssetBundleConfigFile();
 			DownloadComplete( assetBundleConfigFile );
 		}
 

@@ -142,6 +142,7 @@ public class AssetServiceBootInstance : AbstractBootInstance
 		if (m_numSuccess == m_numOfBundles)
 		{
 			IsBootFinished = true;
+			m_assetVendor.ResolveLateBoundAtlases();
 		}
 		else if (m_numFail + m_numSuccess == m_numOfBundles)
 		{

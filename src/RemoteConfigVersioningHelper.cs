@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Analytics;
 using AssetBundleManagement;
 using AssetBundleManagement.ConfigData;
 using Firebase.RemoteConfig;

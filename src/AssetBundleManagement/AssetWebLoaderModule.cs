@@ -39,13 +39,18 @@ namespace AssetBundleManagement
 			{
 				if( m_downloadProgressHandler != null )
 				{
-					// Reported once before the send, so it is usually zero.
+					// Reported before the send and again when the download ends.
 					m_downloadProgressHandler( www.downloadProgress, a_bundleName );
 				}
 
 				// Seconds; a stalled download ends as a network error.
 				www.timeout = TIMEOUT_SECONDS;
 				yield return www.SendWebRequest();
+
+				if( m_downloadProgressHandler != null )
+				{
+					m_downloadProgressHandler( www.downloadProgress, a_bundleName );
+				}
 
 				if( www.isNetworkError || www.isHttpError )
 				{
@@ -62,9 +67,7 @@ namespace AssetBundleManagement
 						if ( m_downloadErrorHandler != null)
 						{
 							Debug.LogError("downloadErrorHandler: null bundle");
-							// This path passes "null bundle" in place of the bundle name, so the
-							// caller cannot tell which bundle failed.
-							m_downloadErrorHandler( "error", "null bundle" );
+							m_downloadErrorHandler( "null bundle", a_bundleName );
 						}
 							
 						yield break;

@@ -29,3 +29,28 @@ namespace AssetBundleManagement.ConfigData
 		public uint Crc;
 	}
 }
+
+namespace AssetBundleManagement.ConfigData
+{
+	/// <summary>
+	/// The configs of the bundles loaded so far, one per bundle name.
+	/// </summary>
+	public static class AssetBundleLoadedConfig
+	{
+		private static AssetBundleConfigFile s_loadedConfigFile;
+
+		public static AssetBundleConfigFile LoadedConfigFile
+		{
+			get
+			{
+				return s_loadedConfigFile ?? ( s_loadedConfigFile = new AssetBundleConfigFile() );
+			}
+		}
+
+		public static void AddNewLoadedConfig( AssetBundleConfig a_assetBundleConfig )
+		{
+			LoadedConfigFile.m_assetBundleConfigs.RemoveAll( config => config.Name == a_assetBundleConfig.Name );
+			LoadedConfigFile.m_assetBundleConfigs.Add( a_assetBundleConfig );
+		}
+	}
+}
