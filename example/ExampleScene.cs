@@ -3,9 +3,13 @@ using System.Collections.Generic;
 using System.Reflection;
 using AssetBundleManagement;
 using AssetBundleManagement.ConfigData;
+using I2.Loc;
+using IxvoVia.PopupManager;
 using PriraRen.Skeleton;
 using PriraRen.Skeleton.Analytics.Managers;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The objects of the game's scene, as the engine's loader makes them.
@@ -17,6 +21,14 @@ public class Scene
 	public AssetService AssetService;
 	public AssetBundleConfigFileUtility AssetBundleConfigFileUtility;
 	public RemoteConfigManager RemoteConfigManager;
+	public PopUpManager PopUpManager;
+	public Dictionary< PopupDressingType, PopUpDressing > Dressings = new Dictionary< PopupDressingType, PopUpDressing >();
+	public GenericPopUpHandlerInstance GenericPopUpHandler;
+	public UIManager UIManager;
+	public GameManager GameManager;
+	public SC_PrivacyWithdrawConsentDressing PrivacyDressing;
+	public Button PrivacyPolicyButton;
+	public Button WithdrawConsentButton;
 }
 
 /// <summary>
@@ -54,12 +66,40 @@ public static class ExampleScene
 			"m_assetBundleConfigFileUtility", scene.AssetBundleConfigFileUtility,
 			"m_assetService", scene.AssetService,
 			"InitialGroupsToLoad", new List< AssetBundleGroup > { initialGroup } );
+		scene.UIManager = Add< UIManager >( "UIManager" );
+		scene.GameManager = Add< GameManager >( "GameManager", "m_uiManager", scene.UIManager );
+		Add< UIAudioManager >( "UIAudioManager",
+			"m_audioSource", Add< AudioSource >( "UIAudioSource" ),
+			"m_positiveButtonSound", new AudioClip { name = "positive_click" },
+			"m_negativeButtonSound", new AudioClip { name = "negative_click" } );
+		scene.GenericPopUpHandler = Add< GenericPopUpHandlerInstance >( "GenericPopUpHandler",
+			"m_failureTitle", ( LocalizedString )"popups/failure_title",
+			"m_failureText", ( LocalizedString )"popups/failure_text",
+			"m_offlineTitle", ( LocalizedString )"popups/offline_title",
+			"m_offlineText", ( LocalizedString )"popups/offline_text" );
+		foreach( PopupDressingType dressingType in Enum.GetValues( typeof( PopupDressingType ) ) )
+		{
+			scene.Dressings[ dressingType ] = Dressing< SCPopUpDressing >( dressingType );
+		}
+		scene.PopUpManager = Add< PopUpManager >( "PopUpManager",
+			"m_popUpHandlers", new List< AbstractPopUpHandlerInstance > { scene.GenericPopUpHandler },
+			"m_dressings", new List< PopUpDressing >( scene.Dressings.Values ) );
+		scene.PrivacyDressing = Dressing< SC_PrivacyWithdrawConsentDressing >( PopupDressingType.GENERIC_SMALL_POPUP );
+		scene.PrivacyPolicyButton = Add< Button >( "PrivacyPolicyButton" );
+		scene.PrivacyPolicyButton.onClick.AddListener( scene.PrivacyDressing.PrivacyPolicy );
+		scene.WithdrawConsentButton = Add< Button >( "WithdrawConsentButton" );
+		scene.WithdrawConsentButton.onClick.AddListener( scene.PrivacyDressing.ConsentWithdrawalOpenConfirmationPopup );
+
 		scene.BootManager = Add< BootManager >( "BootManager",
 			"m_bootInstances", new List< AbstractBootInstance > { scene.AssetServiceBootInstance } );
 
 		foreach( GameObject gameObject in s_objects )
 		{
 			gameObject.SetActive( true );
+		}
+		foreach( PopUpDressing dressing in scene.Dressings.Values )
+		{
+			dressing.gameObject.SetActive( false );
 		}
 		return scene;
 	}
@@ -97,6 +137,24 @@ public static class ExampleScene
 			Set( component, ( string )a_fields[ i ], a_fields[ i + 1 ] );
 		}
 		return component;
+	}
+
+	/// <summary>
+	/// A dressing with its title, body, decision, close and outside-tap parts.
+	/// </summary>
+	private static T Dressing< T >( PopupDressingType a_dressingType ) where T : PopUpDressing
+	{
+		string name = a_dressingType + "_" + typeof( T ).Name;
+		return Add< T >( name,
+			"m_dressingType", a_dressingType,
+			"m_titleText", Add< TextMeshProUGUI >( name + "Title" ),
+			"m_bodyText", Add< TextMeshProUGUI >( name + "Body" ),
+			"m_firstButton", Add< Button >( name + "FirstButton" ),
+			"m_firstButtonText", Add< TextMeshProUGUI >( name + "FirstButtonText" ),
+			"m_secondButton", Add< Button >( name + "SecondButton" ),
+			"m_secondButtonText", Add< TextMeshProUGUI >( name + "SecondButtonText" ),
+			"m_closeButton", Add< Button >( name + "CloseButton" ),
+			"m_outsideButton", Add< Button >( name + "OutsideButton" ) );
 	}
 
 	public static void Set( object a_target, string a_field, object a_value )

@@ -53,3 +53,32 @@ public static class TestScene
 		return output.ToString();
 	}
 }
+
+public static class SceneParts
+{
+	/// <summary>
+	/// Presses a button that a component holds in a serialized field.
+	/// </summary>
+	public static void Press( object a_owner, string a_buttonField )
+	{
+		Get< UnityEngine.UI.Button >( a_owner, a_buttonField ).onClick.Invoke();
+	}
+
+	public static T Get< T >( object a_owner, string a_field )
+	{
+		for( Type type = a_owner.GetType(); type != null; type = type.BaseType )
+		{
+			FieldInfo field = type.GetField( a_field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly );
+			if( field != null )
+			{
+				return ( T )field.GetValue( a_owner );
+			}
+		}
+		throw new MissingFieldException( a_owner.GetType().Name, a_field );
+	}
+
+	public static string Text( object a_owner, string a_field )
+	{
+		return Get< TMPro.TextMeshProUGUI >( a_owner, a_field ).text;
+	}
+}
