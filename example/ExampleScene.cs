@@ -5,7 +5,9 @@ using AssetBundleManagement;
 using AssetBundleManagement.ConfigData;
 using I2.Loc;
 using IxvoVia.PopupManager;
+using PriraRen.ArgoConfig;
 using PriraRen.Skeleton;
+using PriraRen.Skeleton.Argo;
 using PriraRen.Skeleton.Analytics.Managers;
 using TMPro;
 using UnityEngine;
@@ -29,6 +31,11 @@ public class Scene
 	public SC_PrivacyWithdrawConsentDressing PrivacyDressing;
 	public Button PrivacyPolicyButton;
 	public Button WithdrawConsentButton;
+	public SimonsCatGameConfigManager GameConfigManager;
+	public Dictionary< string, GCGameItemBase > Items = new Dictionary< string, GCGameItemBase >();
+	public ArgoManager ArgoManager;
+	public ArgoDataHelperSC ArgoDataHelper;
+	public SaveConflictPanel SaveConflictPanel;
 }
 
 /// <summary>
@@ -77,12 +84,55 @@ public static class ExampleScene
 			"m_failureText", ( LocalizedString )"popups/failure_text",
 			"m_offlineTitle", ( LocalizedString )"popups/offline_title",
 			"m_offlineText", ( LocalizedString )"popups/offline_text" );
+		GameItemsConfig itemsConfig = ScriptableObject.CreateInstance< GameItemsConfig >();
+		Item< ButterflyItem >( scene, itemsConfig, "butterfly" );
+		Item< LegendaryCatTreatItem >( scene, itemsConfig, "legendary_treat" );
+		Item< RareCatTreatItem >( scene, itemsConfig, "rare_treat" );
+		Item< CommonCatTreatItem >( scene, itemsConfig, "common_treat" );
+		Item< LivesItem >( scene, itemsConfig, "lives" );
+		Item< CharacterSkinItem >( scene, itemsConfig, "skin_ginger" );
+		Item< CharacterSkinItem >( scene, itemsConfig, "skin_tabby" );
+		Item< CharacterTrailItem >( scene, itemsConfig, "trail_stars" );
+		GCNonConsumableGameItem tutorialItem = Item< GCNonConsumableGameItem >( scene, itemsConfig, "fb_login_prompt_tutorial" );
+		scene.GameConfigManager = Add< SimonsCatGameConfigManager >( "GameConfigManager",
+			"m_gameItemConfig", itemsConfig,
+			"m_missionsConfig", ScriptableObject.CreateInstance< MissionsConfig >(),
+			"m_userDataManager", ScriptableObject.CreateInstance< UserDataManager >(),
+			"m_gameConfigData", new GameConfigData { m_fbLoginPromptTutorialItem = tutorialItem } );
+		scene.ArgoDataHelper = Add< ArgoDataHelperSC >( "ArgoDataHelper", "m_analyticsHelper", ScriptableObject.CreateInstance< AnalyticsHelper >() );
+		scene.ArgoManager = Add< ArgoManager >( "ArgoManager", "m_argoDataHelper", scene.ArgoDataHelper );
+		ProjectConfig projectConfig = ScriptableObject.CreateInstance< ProjectConfig >();
+		projectConfig.IOSAppID = "1234567890";
+		ArgoPopUpHandler argoPopUpHandler = Add< ArgoPopUpHandler >( "ArgoPopUpHandler",
+			"m_projectConfig", projectConfig,
+			"m_argoManager", scene.ArgoManager,
+			"m_forceUpdateTitle", ( LocalizedString )"update/force_title",
+			"m_forceUpdateText", ( LocalizedString )"update/force_text",
+			"m_forceUpdateFirstButton", ( LocalizedString )"update/store_button",
+			"m_softUpdateTitle", ( LocalizedString )"update/soft_title",
+			"m_softUpdateText", ( LocalizedString )"update/soft_text",
+			"m_softUpdateFirstButton", ( LocalizedString )"update/store_button",
+			"m_softUpdateSecondButton", ( LocalizedString )"update/later_button" );
+		List< LocalizedTermSaveType > conflictLabels = new List< LocalizedTermSaveType >();
+		foreach( SaveDataType saveDataType in Enum.GetValues( typeof( SaveDataType ) ) )
+		{
+			if( saveDataType != SaveDataType.TRAILS )
+			{
+				conflictLabels.Add( new LocalizedTermSaveType { m_localisedTerm = "conflict/" + saveDataType.ToString().ToLower(), m_saveDataType = saveDataType } );
+			}
+		}
+		scene.SaveConflictPanel = Add< SaveConflictPanel >( "SaveConflictPanel",
+			"m_localSave", SaveContainer( "LocalSave" ),
+			"m_cloudSave", SaveContainer( "CloudSave" ),
+			"m_localisationLookUp", conflictLabels );
+		Set( scene.UIManager, "m_panels", new List< PanelBase > { scene.SaveConflictPanel } );
+
 		foreach( PopupDressingType dressingType in Enum.GetValues( typeof( PopupDressingType ) ) )
 		{
 			scene.Dressings[ dressingType ] = Dressing< SCPopUpDressing >( dressingType );
 		}
 		scene.PopUpManager = Add< PopUpManager >( "PopUpManager",
-			"m_popUpHandlers", new List< AbstractPopUpHandlerInstance > { scene.GenericPopUpHandler },
+			"m_popUpHandlers", new List< AbstractPopUpHandlerInstance > { scene.GenericPopUpHandler, argoPopUpHandler },
 			"m_dressings", new List< PopUpDressing >( scene.Dressings.Values ) );
 		scene.PrivacyDressing = Dressing< SC_PrivacyWithdrawConsentDressing >( PopupDressingType.GENERIC_SMALL_POPUP );
 		scene.PrivacyPolicyButton = Add< Button >( "PrivacyPolicyButton" );
@@ -155,6 +205,36 @@ public static class ExampleScene
 			"m_secondButtonText", Add< TextMeshProUGUI >( name + "SecondButtonText" ),
 			"m_closeButton", Add< Button >( name + "CloseButton" ),
 			"m_outsideButton", Add< Button >( name + "OutsideButton" ) );
+	}
+
+	private static T Item< T >( Scene a_scene, GameItemsConfig a_itemsConfig, string a_itemID ) where T : GCGameItemBase, new()
+	{
+		T item = ScriptableObject.CreateInstance< T >();
+		Set( item, "m_itemID", a_itemID );
+		Set( item, "m_name", ( LocalizedString )( "items/" + a_itemID ) );
+		a_itemsConfig.StaticItemData.Add( item );
+		a_scene.Items[ a_itemID ] = item;
+		return item;
+	}
+
+	/// <summary>
+	/// One side of the save conflict screen, with a row for each save data type.
+	/// </summary>
+	private static SaveConflictDataContainer SaveContainer( string a_name )
+	{
+		List< SaveConflictDetailItem > rows = new List< SaveConflictDetailItem >();
+		foreach( SaveDataType saveDataType in Enum.GetValues( typeof( SaveDataType ) ) )
+		{
+			string name = a_name + saveDataType;
+			rows.Add( Add< SaveConflictDetailItem >( name,
+				"m_name", Add< TextMeshProUGUI >( name + "Name" ),
+				"m_quantity", Add< TextMeshProUGUI >( name + "Quantity" ),
+				"m_saveDataType", saveDataType ) );
+		}
+		return Add< SaveConflictDataContainer >( a_name,
+			"m_confirmButton", Add< Button >( a_name + "ConfirmButton" ),
+			"m_timestamp", Add< TextMeshProUGUI >( a_name + "Timestamp" ),
+			"m_saveDetailItems", rows );
 	}
 
 	public static void Set( object a_target, string a_field, object a_value )

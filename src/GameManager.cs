@@ -15,6 +15,11 @@ public class GameManager : MonoBehaviour
 		get { return m_uiManager; }
 	}
 
+	public GameItemsConfig GameItemConfig
+	{
+		get { return GCGameConfigManagerBase.Instance.GameItemConfig; }
+	}
+
 	private void Awake()
 	{
 		Instance = this;

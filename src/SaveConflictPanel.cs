@@ -1,4 +1,3 @@
-using DG.Tweening;
 using PriraRen.Skeleton.Argo;
 using I2.Loc;
 using System.Collections.Generic;

@@ -140,3 +140,14 @@ namespace UnityEngine
 		}
 	}
 }
+
+namespace UnityEngine
+{
+	public static class SystemInfo
+	{
+		public static string deviceUniqueIdentifier
+		{
+			get { return System.Environment.MachineName; }
+		}
+	}
+}
