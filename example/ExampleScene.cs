@@ -8,6 +8,7 @@ using IxvoVia.PopupManager;
 using PriraRen.ArgoConfig;
 using PriraRen.Skeleton;
 using PriraRen.Skeleton.Argo;
+using PriraRen.Skeleton.Argo.Service;
 using PriraRen.Skeleton.Analytics.Managers;
 using TMPro;
 using UnityEngine;
@@ -36,6 +37,8 @@ public class Scene
 	public ArgoManager ArgoManager;
 	public ArgoDataHelperSC ArgoDataHelper;
 	public SaveConflictPanel SaveConflictPanel;
+	public FacebookManager FacebookManager;
+	public GoogleLoginButton GoogleLoginButton;
 }
 
 /// <summary>
@@ -113,6 +116,32 @@ public static class ExampleScene
 			"m_softUpdateText", ( LocalizedString )"update/soft_text",
 			"m_softUpdateFirstButton", ( LocalizedString )"update/store_button",
 			"m_softUpdateSecondButton", ( LocalizedString )"update/later_button" );
+		scene.FacebookManager = Add< FacebookManager >( "FacebookManager" );
+		FacebookPopUpHandlerInstance facebookPopUpHandler = Add< FacebookPopUpHandlerInstance >( "FacebookPopUpHandler",
+			"m_facebookManager", scene.FacebookManager,
+			"m_gameConfigManager", scene.GameConfigManager,
+			"m_genericPopUpHandlerInstance", scene.GenericPopUpHandler,
+			"m_loginTitle", ( LocalizedString )"fb/login_title",
+			"m_loginText", ( LocalizedString )"fb/login_text",
+			"m_logoutRequestTitle", ( LocalizedString )"fb/logout_request_title",
+			"m_logoutRequestText", ( LocalizedString )"fb/logout_request_text",
+			"m_logoutTitle", ( LocalizedString )"fb/logout_title",
+			"m_logoutText", ( LocalizedString )"fb/logout_text",
+			"m_firstLogoutButtonText", ( LocalizedString )"fb/logout_cancel",
+			"m_secondLogoutButtonText", ( LocalizedString )"fb/logout_confirm",
+			"m_loginPromptTitle", ( LocalizedString )"fb/prompt_title",
+			"m_loginPromptText", ( LocalizedString )"fb/prompt_text" );
+		Add< SocialManager >( "SocialManager" );
+		scene.GoogleLoginButton = Add< GoogleLoginButton >( "GoogleLoginButton",
+			"m_ButtonText", Add< TextMeshProUGUI >( "GoogleLoginButtonText" ),
+			"m_LoginTerm", ( LocalizedString )"signin/login",
+			"m_LogoutTerm", ( LocalizedString )"signin/logout",
+			"m_loginPopupTitle", ( LocalizedString )"signin/login_title",
+			"m_loginPopupText", ( LocalizedString )"signin/login_text",
+			"m_logoutPopupTitle", ( LocalizedString )"signin/logout_title",
+			"m_logoutPoupText", ( LocalizedString )"signin/logout_text",
+			"m_offlinePopupTitle", ( LocalizedString )"signin/offline_title",
+			"m_offlinePoupText", ( LocalizedString )"signin/offline_text" );
 		List< LocalizedTermSaveType > conflictLabels = new List< LocalizedTermSaveType >();
 		foreach( SaveDataType saveDataType in Enum.GetValues( typeof( SaveDataType ) ) )
 		{
@@ -132,7 +161,7 @@ public static class ExampleScene
 			scene.Dressings[ dressingType ] = Dressing< SCPopUpDressing >( dressingType );
 		}
 		scene.PopUpManager = Add< PopUpManager >( "PopUpManager",
-			"m_popUpHandlers", new List< AbstractPopUpHandlerInstance > { scene.GenericPopUpHandler, argoPopUpHandler },
+			"m_popUpHandlers", new List< AbstractPopUpHandlerInstance > { scene.GenericPopUpHandler, argoPopUpHandler, facebookPopUpHandler },
 			"m_dressings", new List< PopUpDressing >( scene.Dressings.Values ) );
 		scene.PrivacyDressing = Dressing< SC_PrivacyWithdrawConsentDressing >( PopupDressingType.GENERIC_SMALL_POPUP );
 		scene.PrivacyPolicyButton = Add< Button >( "PrivacyPolicyButton" );

@@ -84,3 +84,35 @@ namespace TMPro
 		public float outlineWidth;
 	}
 }
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// The game service's player: a sign-in succeeds while the internet is reachable.
+	/// </summary>
+	public class LocalUser
+	{
+		internal bool m_authenticated;
+
+		public bool authenticated
+		{
+			get { return m_authenticated; }
+		}
+
+		public void Authenticate( System.Action< bool > a_callback )
+		{
+			m_authenticated = Application.internetReachability != NetworkReachability.NotReachable;
+			a_callback( m_authenticated );
+		}
+	}
+
+	public static class Social
+	{
+		private static LocalUser s_localUser;
+
+		public static LocalUser localUser
+		{
+			get { return s_localUser ?? ( s_localUser = new LocalUser() ); }
+		}
+	}
+}
