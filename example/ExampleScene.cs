@@ -6,7 +6,9 @@ using AssetBundleManagement.ConfigData;
 using I2.Loc;
 using IxvoVia.PopupManager;
 using PriraRen.ArgoConfig;
+using IxvoVia.Adverts.Provider;
 using PriraRen.Skeleton;
+using PriraRen.Skeleton.Adverts.Provider;
 using PriraRen.Skeleton.Argo;
 using PriraRen.Skeleton.Argo.Service;
 using PriraRen.Skeleton.Analytics.Managers;
@@ -39,6 +41,8 @@ public class Scene
 	public SaveConflictPanel SaveConflictPanel;
 	public FacebookManager FacebookManager;
 	public GoogleLoginButton GoogleLoginButton;
+	public AdvertManager AdvertManager;
+	public FyberAdvertProvider AdvertProvider;
 }
 
 /// <summary>
@@ -168,6 +172,17 @@ public static class ExampleScene
 		scene.PrivacyPolicyButton.onClick.AddListener( scene.PrivacyDressing.PrivacyPolicy );
 		scene.WithdrawConsentButton = Add< Button >( "WithdrawConsentButton" );
 		scene.WithdrawConsentButton.onClick.AddListener( scene.PrivacyDressing.ConsentWithdrawalOpenConfirmationPopup );
+
+		GlobalAppSettings appSettings = ScriptableObject.CreateInstance< GlobalAppSettings >();
+		appSettings.fyber.m_androidFyberAppID = "112233";
+		appSettings.fyber.m_androidFyberSecurityToken = "0f1e2d3c4b5a69788796a5b4c3d2e1f0";
+		Add< AppConfigManager >( "AppConfigManager", "m_globalAppSettings", appSettings );
+		scene.AdvertProvider = Add< FyberAdvertProvider >( "FyberAdvertProvider" );
+		scene.AdvertManager = Add< AdvertManager >( "AdvertManager",
+			"m_advertProvider", scene.AdvertProvider,
+			"m_isOfferWallAutoClosed", true,
+			"m_isUserNotifiedOnVideoComplete", true,
+			"m_isBannerPlacedAtBottom", true );
 
 		scene.BootManager = Add< BootManager >( "BootManager",
 			"m_bootInstances", new List< AbstractBootInstance > { scene.AssetServiceBootInstance } );

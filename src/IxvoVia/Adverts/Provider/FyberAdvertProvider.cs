@@ -6,11 +6,6 @@ using IxvoVia.Adverts.Abstract;
 using IxvoVia.Adverts.AdvertRequests;
 using PriraRen.Skeleton;
 using PriraRen.Skeleton.Analytics;
-using PriraRen.Skeleton.Analytics.Data;
-using PriraRen.Skeleton.Adverts.Tracking;
-using PriraRen.Skeleton.Adverts.Processing.Offerwall;
-using PriraRen.Skeleton.Adverts.Processing.Rewards;
-using PriraRen.Skeleton.Adverts.MyAds.Data;
 using PriraRen.Skeleton.Adverts.Data;
 using PriraRen.Skeleton.Adverts.Provider;
 

@@ -66,11 +66,13 @@ namespace IxvoVia.Adverts.Provider
         }
 
         /// <summary>
-        /// Unlike the not-available case, the pending request entry is left in the cache here.
+        /// As in the not-available case, the pending request entry is cleared, since the request
+        /// has ended.
         /// </summary>
         public void OnRequestError(RequestError error)
         {
             Debug.Log("[FYBER] [Request Failure] - " + error.Description);
+            m_provider.ClearCachedAdRequest(m_abstractAdvertRequest.AdvertType, m_abstractAdvertRequest.AdvertTag);
 
             if (m_failCallback != null)
             {
