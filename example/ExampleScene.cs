@@ -7,6 +7,8 @@ using I2.Loc;
 using IxvoVia.PopupManager;
 using PriraRen.ArgoConfig;
 using IxvoVia.Adverts.Provider;
+using IxvoVia.DeepLinking;
+using IxvoVia.PlayerRewards;
 using PriraRen.Skeleton;
 using PriraRen.Skeleton.Adverts.Provider;
 using PriraRen.Skeleton.Argo;
@@ -43,6 +45,7 @@ public class Scene
 	public GoogleLoginButton GoogleLoginButton;
 	public AdvertManager AdvertManager;
 	public FyberAdvertProvider AdvertProvider;
+	public SCPlayerRewardPopupDressing RewardDressing;
 }
 
 /// <summary>
@@ -162,8 +165,31 @@ public static class ExampleScene
 
 		foreach( PopupDressingType dressingType in Enum.GetValues( typeof( PopupDressingType ) ) )
 		{
-			scene.Dressings[ dressingType ] = Dressing< SCPopUpDressing >( dressingType );
+			if( dressingType != PopupDressingType.PLAYER_REWARD_POPUP )
+			{
+				scene.Dressings[ dressingType ] = Dressing< SCPopUpDressing >( dressingType );
+			}
 		}
+		scene.RewardDressing = Dressing< SCPlayerRewardPopupDressing >( PopupDressingType.PLAYER_REWARD_POPUP );
+		List< PlayerRewardUIItem > rewardSlots = new List< PlayerRewardUIItem >();
+		for( int i = 0; i < 3; i++ )
+		{
+			rewardSlots.Add( Add< SCPlayerRewardUIItem >( "RewardSlot" + i,
+				"m_itemNameText", Add< TextMeshProUGUI >( "RewardSlotName" + i ),
+				"m_quantityText", Add< TextMeshProUGUI >( "RewardSlotQuantity" + i ) ) );
+		}
+		Set( scene.RewardDressing, "m_rewardItems", rewardSlots );
+		scene.Dressings[ PopupDressingType.PLAYER_REWARD_POPUP ] = scene.RewardDressing;
+		Add< PlayerRewardsManager >( "PlayerRewardsManager",
+			"m_rewardTitle", ( LocalizedString )"reward/title",
+			"m_rewardText", ( LocalizedString )"reward/text",
+			"m_rewards", new List< PlayerReward >
+			{
+				Reward( "daily_gift", "butterfly", 5, "lives", 1 ),
+				Reward( "welcome_pack", "skin_ginger", 1, "common_treat", 10 )
+			} );
+		Add< FirebaseDeepLinkingMediator >( "FirebaseDeepLinkingMediator" );
+		Add< OneSignalMediator >( "OneSignalMediator", "m_appIdDev", "onesignal-dev-app", "m_appIdProd", "onesignal-app" );
 		scene.PopUpManager = Add< PopUpManager >( "PopUpManager",
 			"m_popUpHandlers", new List< AbstractPopUpHandlerInstance > { scene.GenericPopUpHandler, argoPopUpHandler, facebookPopUpHandler },
 			"m_dressings", new List< PopUpDressing >( scene.Dressings.Values ) );
@@ -279,6 +305,16 @@ public static class ExampleScene
 			"m_confirmButton", Add< Button >( a_name + "ConfirmButton" ),
 			"m_timestamp", Add< TextMeshProUGUI >( a_name + "Timestamp" ),
 			"m_saveDetailItems", rows );
+	}
+
+	private static PlayerReward Reward( string a_rewardID, params object[] a_items )
+	{
+		PlayerReward reward = new PlayerReward { m_rewardID = a_rewardID };
+		for( int i = 0; i < a_items.Length; i += 2 )
+		{
+			reward.m_items.Add( new GCGameItemBase.BundledItemData { ItemID = ( string )a_items[ i ], Quantity = ( int )a_items[ i + 1 ] } );
+		}
+		return reward;
 	}
 
 	public static void Set( object a_target, string a_field, object a_value )
