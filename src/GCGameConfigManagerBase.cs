@@ -23,7 +23,7 @@ public class GCGameConfigManagerBase : MonoBehaviour
 		get { return m_missionsConfig; }
 	}
 
-	protected virtual void Awake()
+	private void Awake()
 	{
 		Instance = this;
 	}

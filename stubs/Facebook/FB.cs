@@ -25,7 +25,7 @@ namespace Facebook.Unity
 		public static void LogInWithReadPermissions( IEnumerable< string > a_permissions, FacebookDelegate< LoginResult > a_callback )
 		{
 			IsLoggedIn = !UserCancelsLogin;
-			a_callback( new LoginResult { Cancelled = UserCancelsLogin, Error = UserCancelsLogin ? "Login cancelled" : null, RawResult = IsLoggedIn ? "{\"access_token\":\"stand-in\"}" : null } );
+			a_callback( new LoginResult { Cancelled = UserCancelsLogin, Error = UserCancelsLogin ? "Login cancelled" : null, RawResult = IsLoggedIn ? "granted: " + string.Join( ",", a_permissions ) : null } );
 		}
 
 		public static void LogOut()

@@ -22,9 +22,7 @@ public class OneSignal
 {
 	public enum OSInFocusDisplayOption
 	{
-		None,
-		InAppAlert,
-		Notification
+		None
 	}
 
 	public delegate void NotificationReceived( OSNotification a_notification );

@@ -13,15 +13,12 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		Android,
-		IPhonePlayer,
-		WindowsEditor,
-		OSXEditor
+		IPhonePlayer
 	}
 
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
 	}
 

@@ -101,7 +101,6 @@ namespace UnityEngine
 			}
 			else
 			{
-				a_coroutine.m_isDone = true;
 				s_coroutines.Remove( a_coroutine );
 			}
 		}
@@ -134,7 +133,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly IEnumerator m_routine;
-		internal bool m_isDone;
 		private float m_resumeTime;
 		private object m_waitFor;
 
@@ -160,8 +158,6 @@ namespace UnityEngine
 					return Time.realtimeSinceStartup < m_resumeTime;
 				case AsyncOperation operation:
 					return !operation.isDone;
-				case Coroutine coroutine:
-					return !coroutine.m_isDone;
 				default:
 					return false;
 			}

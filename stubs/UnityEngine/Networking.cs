@@ -87,11 +87,6 @@ namespace UnityEngine
 		{
 			return new Hash128 { m_value = a_hashString };
 		}
-
-		public override string ToString()
-		{
-			return m_value;
-		}
 	}
 
 	public class AssetBundle : Object

@@ -26,8 +26,6 @@ namespace UnityEngine
 			name = a_name;
 		}
 
-		public GameObject gameObject { get { return this; } }
-
 		public bool activeSelf { get { return m_activeSelf; } }
 
 		public T AddComponent< T >() where T : Component
@@ -97,11 +95,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Behaviour : Component
-	{
-	}
-
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		internal bool m_awoken;
 		internal bool m_started;
