@@ -63,7 +63,9 @@ public class ArgoPopUpHandler : AbstractPopUpHandlerInstance
         // cannot dismiss the forced prompt.
         popUpConfig.m_closingOptions = PopUpClosingOption.TAP_DECISION_BUTTONS;
         popUpConfig.m_priority = PopUpPriority.HIGH;
-        popUpConfig.m_firstButton = new PopUpButtonConfig(m_forceUpdateFirstButton, OpenAppStorePage, PopUpButtonColor.GREEN);
+        // The forced popup is reopened after leaving for the store, so returning to the game still
+        // shows the update prompt.
+        popUpConfig.m_firstButton = new PopUpButtonConfig(m_forceUpdateFirstButton, () => { OpenAppStorePage(); OpenForceUpdatePopup(); }, PopUpButtonColor.GREEN);
         PopUpManager.Instance.OpenPopUp(popUpConfig, null);
     }
 
@@ -93,10 +95,6 @@ public class ArgoPopUpHandler : AbstractPopUpHandlerInstance
         // The iOS ID comes from project config, while the bundle identifier comes from the running
         // app.
         AppStoreInteractions.OpenAppStorePage(m_projectConfig.IOSAppID, Application.identifier);
-        // The forced popup is reopened after leaving for the store, so returning to the game still
-        // shows the update prompt; this also happens when the store was opened from the soft
-        // prompt.
-        OpenForceUpdatePopup();
     }
     #endregion
 }

@@ -26,6 +26,8 @@ public class CloudSaveTests
 		ArgoService.LatestVersion = "1.5";
 		Engine.RunFrame();
 		Assert.Equal( "Update available", SceneParts.Text( scene.Dressings[ PopupDressingType.GENERIC_SMALL_POPUP ], "m_titleText" ) );
+		SceneParts.Press( scene.Dressings[ PopupDressingType.GENERIC_SMALL_POPUP ], "m_firstButton" );
+		Assert.Equal( "market://details?id=com.studio.game", Application.LastOpenedURL );
 		Assert.False( scene.Dressings[ PopupDressingType.APP_UPDATE_POPUP ].gameObject.activeSelf );
 
 		scene = TestScene.Launch();
