@@ -70,6 +70,8 @@ public class PopUpTests
 	public void PrivacyPolicyAndConsentWithdrawal()
 	{
 		Scene scene = TestScene.Launch();
+		string persistentDataPath = Application.persistentDataPath;
+		Engine.RunFrame();
 		PopUpDressing confirmation = scene.Dressings[ PopupDressingType.GENERIC_LARGE_POPUP ];
 		bool optedOut = false;
 		GDPRStateManager.AddOptOutAction( () => optedOut = true );
@@ -92,5 +94,14 @@ public class PopUpTests
 		SceneParts.Press( confirmation, "m_firstButton" );
 		Assert.True( optedOut );
 		Assert.Equal( "GDPR Consent Withdrawn", SceneManager.LoadedSceneName );
+		OSNotification notification = new OSNotification();
+		notification.payload.additionalData[ "rdir" ] = "LEADERBOARD";
+		OneSignal.DeliverNotification( notification, true );
+		Assert.NotEqual( UIPanelNames.LEADERBOARD, scene.UIManager.PanelsManager.CurrentPanelID );
+
+		TestScene.Launch( persistentDataPath );
+		Engine.RunFrame();
+		Assert.False( FyberPlugin.User.GdprConsent );
+		Assert.False( OneSignal.UserConsent );
 	}
 }

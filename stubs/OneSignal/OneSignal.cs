@@ -1,5 +1,6 @@
 // Stand-in for the OneSignal push SDK: the stand-in-only DeliverNotification raises a notification
-// as the push service would, opened by the player or not.
+// as the push service would, opened by the player or not. While consent is required and not given,
+// the SDK handles no notification.
 using System.Collections.Generic;
 
 public class OSNotificationPayload
@@ -31,6 +32,7 @@ public class OneSignal
 	public static OSInFocusDisplayOption inFocusDisplayType;
 	private static NotificationReceived s_received;
 	private static NotificationOpened s_opened;
+	private static bool s_requiresConsent;
 
 	/// <summary>
 	/// Stand-in only: the consent last given.
@@ -53,6 +55,7 @@ public class OneSignal
 
 		public UnityBuilder SetRequiresUserPrivacyConsent( bool a_required )
 		{
+			s_requiresConsent = a_required;
 			return this;
 		}
 
@@ -76,6 +79,10 @@ public class OneSignal
 	/// </summary>
 	public static void DeliverNotification( OSNotification a_notification, bool a_opened )
 	{
+		if( s_requiresConsent && !UserConsent )
+		{
+			return;
+		}
 		s_received?.Invoke( a_notification );
 		if( a_opened )
 		{

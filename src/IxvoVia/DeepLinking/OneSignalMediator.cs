@@ -26,10 +26,10 @@ namespace IxvoVia.DeepLinking
 			OneSignal.StartInit(l_appId)
 			.HandleNotificationOpened(HandleNotificationOpened)
 			.HandleNotificationReceived(HandleNotificationReceived)
-			.SetRequiresUserPrivacyConsent(false)
+			.SetRequiresUserPrivacyConsent(true)
 			.EndInit();
 
-			OneSignal.UserDidProvideConsent(true);
+			OneSignal.UserDidProvideConsent(!GDPR_Manager.GDPRStateManager.IsOptedOut);
 
 			OneSignal.inFocusDisplayType = OneSignal.OSInFocusDisplayOption.None;
 

@@ -45,9 +45,9 @@ namespace IxvoVia.Adverts.Provider
 
             Debug.Log("Starting Fyber");
             FyberPlugin.Fyber.With(a_fyberAppId).WithSecurityToken(a_fyberSecurityToken).Start();
-            // Consent is set true after Start; an opt-out action registered above sets it back to
-            // false.
-            User.SetGdprConsent(true);
+            // Consent is set after Start from the recorded opt-out; an opt-out action registered
+            // above sets it back to false.
+            User.SetGdprConsent(!GDPR_Manager.GDPRStateManager.IsOptedOut);
 
             m_adCache = new FyberAdCache();
 
