@@ -42,6 +42,10 @@ public class DeepLinkTests
 		notification.payload.additionalData[ "rdir" ] = "LEADERBOARD";
 		OneSignal.DeliverNotification( notification, false );
 		Assert.Equal( UIPanelNames.MISSIONS, panels.CurrentPanelID );
+		notification.payload.additionalData[ "campaign" ] = 7L;
+		OneSignal.DeliverNotification( notification, true );
+		Assert.Equal( UIPanelNames.LEADERBOARD, panels.CurrentPanelID );
+		notification.payload.additionalData = null;
 		OneSignal.DeliverNotification( notification, true );
 		Assert.Equal( UIPanelNames.LEADERBOARD, panels.CurrentPanelID );
 	}

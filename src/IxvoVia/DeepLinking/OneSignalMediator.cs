@@ -50,9 +50,11 @@ namespace IxvoVia.DeepLinking
 		private void HandleNotificationOpened(OSNotificationOpenedResult result)
 		{
 			Dictionary<string, string> l_userData =  new Dictionary<string, string>();
-			foreach (KeyValuePair<string, object> p in result.notification.payload.additionalData)
+			// A push without custom data has no additional data, and its values may be numbers or
+			// booleans.
+			foreach (KeyValuePair<string, object> p in result.notification.payload.additionalData ?? new Dictionary<string, object>())
 			{
-				l_userData[p.Key] = (string)p.Value;
+				l_userData[p.Key] = System.Convert.ToString(p.Value, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			
 			DoParseUserData(l_userData, DeepLinkType.PUSH_NOTIFICATION);
