@@ -97,7 +97,8 @@ public class RemoteConfigVersioningHelper
 			VersionUpdated( a_onNewAppVersion );
 			// A new app version resets the baseline, so only fetches made after this launch enable
 			// remote config.
-			PlayerPrefs.SetString( c_lastUpdateDateTimeSaveKey, GetAppStartTime().ToString( CultureInfo.InvariantCulture ) );
+			s_lastUpdateDateTime = GetAppStartTime();
+			PlayerPrefs.SetString( c_lastUpdateDateTimeSaveKey, s_lastUpdateDateTime.ToString( CultureInfo.InvariantCulture ) );
 			Debug.Log( "AssetBundleVersioningHelper - CheckForAppUpdate - non matching version" );
 		}
 	}

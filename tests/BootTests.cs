@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using AssetBundleManagement.Exceptions;
 using Firebase.RemoteConfig;
@@ -101,7 +102,11 @@ public class BootTests
 		scene = TestScene.Launch( persistentDataPath );
 		Application.version = "1.1.0";
 		Application.internetReachability = NetworkReachability.NotReachable;
+		// A fetch that the SDK kept from the earlier version, made after that version's baseline.
+		PlayerPrefs.SetString( "AssetBundleVersioningHelper_AppLastUpdateDateTime", DateTime.UtcNow.AddDays( -2 ).ToString( CultureInfo.InvariantCulture ) );
 		Engine.RunFrame();
+		typeof( ConfigInfo ).GetProperty( "LastFetchStatus" ).SetValue( FirebaseRemoteConfig.Info, LastFetchStatus.Success );
+		typeof( ConfigInfo ).GetProperty( "FetchTime" ).SetValue( FirebaseRemoteConfig.Info, DateTime.UtcNow.AddDays( -1 ) );
 		Assert.False( scene.RemoteConfigManager.TryGetConfigValue( value, ref result ) );
 		Assert.Equal( "default", result );
 	}
