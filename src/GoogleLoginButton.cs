@@ -49,6 +49,16 @@ public class GoogleLoginButton : MonoBehaviour
 		m_Button.onClick.AddListener(OnClick);
 	}
 
+	/// <summary>
+	/// The sign-in service outlives this button, so its callbacks are removed when the button goes.
+	/// </summary>
+	private void OnDestroy()
+	{
+		SocialManager.RemoveOnAuthenticateCallback(OnLoggedIn);
+		SocialManager.RemoveOnLoggedOutCallback(OnLoggedOut);
+		SocialManager.RemoveOnNoInternetAvailableCallback(OnOfflinePopUp);
+	}
+
 	private void OnLoggedIn()
 	{
 		TMPLanguageFontDataHelper.Instance.SetTMPLocalisedText(m_ButtonText, m_LogoutTerm, TMP_FONT_STYLE.BLACK_OUTLINE);

@@ -85,6 +85,10 @@ public class SignInTests
 		Application.internetReachability = NetworkReachability.NotReachable;
 		scene.GoogleLoginButton.GetComponent< Button >().onClick.Invoke();
 		Assert.Equal( "You are offline", ShownTitle( scene, PopupDressingType.ERROR ) );
+		scene = ExampleScene.Build();
+		scene.GoogleLoginButton.GetComponent< Button >().onClick.Invoke();
+		scene.PopUpManager.ClosePopUp( null );
+		Assert.Null( ShownTitle( scene, PopupDressingType.ERROR ) );
 
 		Application.platform = RuntimePlatform.IPhonePlayer;
 		scene = ExampleScene.Build();

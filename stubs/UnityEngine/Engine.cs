@@ -15,10 +15,18 @@ namespace UnityEngine
 		private static readonly List< Coroutine > s_coroutines = new List< Coroutine >();
 
 		/// <summary>
-		/// Stand-in only: forgets every behaviour and coroutine, as a new scene would.
+		/// Stand-in only: destroys every behaviour (OnDestroy on those that woke) and forgets every
+		/// coroutine, as loading a new scene would.
 		/// </summary>
 		public static void Reset()
 		{
+			foreach( MonoBehaviour behaviour in s_behaviours.ToArray() )
+			{
+				if( behaviour.m_awoken )
+				{
+					Call( behaviour, "OnDestroy" );
+				}
+			}
 			s_behaviours.Clear();
 			s_coroutines.Clear();
 		}

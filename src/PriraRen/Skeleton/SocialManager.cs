@@ -31,6 +31,21 @@ namespace PriraRen.Skeleton
 			s_onNoInternetAvailable += a_callback;
 		}
 
+		public static void RemoveOnAuthenticateCallback( Action a_callback )
+		{
+			s_onAuthenticate -= a_callback;
+		}
+
+		public static void RemoveOnLoggedOutCallback( Action a_callback )
+		{
+			s_onLoggedOut -= a_callback;
+		}
+
+		public static void RemoveOnNoInternetAvailableCallback( Action a_callback )
+		{
+			s_onNoInternetAvailable -= a_callback;
+		}
+
 		private void Start()
 		{
 			if( PlayerPrefs.GetInt( AUTO_LOGIN_PLAYER_PREFS_KEY ) == 1 )
