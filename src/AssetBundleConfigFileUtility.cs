@@ -25,8 +25,7 @@ public class AssetBundleConfigFileUtility : MonoBehaviour
 
 	private void Awake()
 	{
-		// The second argument is rooted, so Path.Combine returns it alone and ignores dataPath.
-		m_assetBundleDataPath = Path.Combine( Application.dataPath, "/Editor/AssetBundleData/FireBase/" );
+		m_assetBundleDataPath = Path.Combine( Application.dataPath, "Editor/AssetBundleData/FireBase/" );
 	}
 
 	public void CacheRemoteConfig( AssetBundleConfigFile a_assetBundleConfigFile )
@@ -50,7 +49,7 @@ public class AssetBundleConfigFileUtility : MonoBehaviour
 		string dir = Path.Combine(Application.persistentDataPath, c_bundleConfigFilename);
 		// UnityWebRequest needs the file scheme for a local path.
 		FixLoadPath( ref dir );
-		var www = UnityWebRequest.Get( dir );
+		using var www = UnityWebRequest.Get( dir );
 		www.SendWebRequest();
 
 		while( !www.isDone )
@@ -73,7 +72,7 @@ public class AssetBundleConfigFileUtility : MonoBehaviour
 	{
 		string dir = Path.Combine(Application.persistentDataPath, c_bundleConfigUrlFilename);
 		FixLoadPath( ref dir );
-		var www = UnityWebRequest.Get( dir );
+		using var www = UnityWebRequest.Get( dir );
 		www.SendWebRequest();
 
 		while( !www.isDone )

@@ -166,6 +166,9 @@ public class FacebookPopUpHandlerInstance : AbstractPopUpHandlerInstance
     /// <param name="a_delay">A delay.</param>
     IEnumerator ShowFacebookPromptPopup(float a_delay)
     {
+        // The tutorial item is unlocked before the delay, so the check above blocks later prompts,
+        // also those of a second skin unlock during the delay.
+        m_gameConfigManager.GameConfigData.m_fbLoginPromptTutorialItem.UnlockItem();
         yield return new WaitForSeconds(a_delay);
         PopUpConfig popupConfig = new PopUpConfig();
         popupConfig.SetTitleText(m_loginPromptTitle);
@@ -173,10 +176,6 @@ public class FacebookPopUpHandlerInstance : AbstractPopUpHandlerInstance
         popupConfig.m_priority = PopUpPriority.MEDIUM;
         popupConfig.m_dressingType = PopupDressingType.FB_LOGIN_PROMPT_POPUP;
         PopUpManager.Instance.OpenPopUp(popupConfig, null);
-
-        // The tutorial item is unlocked only after the popup opens, so the check above blocks
-        // later prompts. A second skin unlock during the delay can still start another coroutine.
-        m_gameConfigManager.GameConfigData.m_fbLoginPromptTutorialItem.UnlockItem();
     }
     #endregion
 }

@@ -148,6 +148,8 @@ public class GoogleLoginButton : MonoBehaviour
 	
 	private void OnOfflinePopUp()
 	{
+		// The sign-in did not happen, so a later automatic one stays silent.
+		m_pressedLoginButton = false;
 		IxvoVia.PopupManager.PopUpConfig popUpConfig = new IxvoVia.PopupManager.PopUpConfig();
 		popUpConfig.SetTitleText(m_offlinePopupTitle);
 		popUpConfig.SetBodyText(m_offlinePoupText);

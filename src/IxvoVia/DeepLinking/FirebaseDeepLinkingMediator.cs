@@ -81,7 +81,7 @@ namespace IxvoVia.DeepLinking
 					return  dependencyStatus == DependencyStatus.Available;
 				});
 			}
-			return true;
+			return dependencyStatus == DependencyStatus.Available;
 		}
 		
 		private void OnDynamicLink(object a_sender, EventArgs a_args)
