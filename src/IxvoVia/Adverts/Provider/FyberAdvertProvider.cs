@@ -38,13 +38,11 @@ namespace IxvoVia.Adverts.Provider
             // below.
             GDPR_Manager.GDPRStateManager.AddOptOutAction(SetOptOutFyberCompliance);
           
-            string a_fyberAppId = string.Empty;
-            string a_fyberSecurityToken = string.Empty;
-            a_fyberAppId = AppConfigManager.GlobalAppSettingsInstance.fyber.m_androidFyberAppID;
-            a_fyberSecurityToken = AppConfigManager.GlobalAppSettingsInstance.fyber.m_androidFyberSecurityToken;
+            string fyberAppId = AppConfigManager.GlobalAppSettingsInstance.fyber.m_androidFyberAppID;
+            string fyberSecurityToken = AppConfigManager.GlobalAppSettingsInstance.fyber.m_androidFyberSecurityToken;
 
             Debug.Log("Starting Fyber");
-            FyberPlugin.Fyber.With(a_fyberAppId).WithSecurityToken(a_fyberSecurityToken).Start();
+            FyberPlugin.Fyber.With(fyberAppId).WithSecurityToken(fyberSecurityToken).Start();
             // Consent is set after Start from the recorded opt-out; an opt-out action registered
             // above sets it back to false.
             User.SetGdprConsent(!GDPR_Manager.GDPRStateManager.IsOptedOut);
@@ -118,7 +116,7 @@ namespace IxvoVia.Adverts.Provider
             m_adCache.CacheAdRequest(requestCallback, a_abstractAdvertRequest.CurrentAdvertZoneConfig.m_advertType, a_abstractAdvertRequest.CurrentAdvertZoneConfig.m_advertTag);
 
 
-            string a_placementIdString = a_abstractAdvertRequest.CurrentAdvertZoneConfig.m_advertTag.ToString();
+            string placementIdString = a_abstractAdvertRequest.CurrentAdvertZoneConfig.m_advertTag.ToString();
 
             switch (a_abstractAdvertRequest.CurrentAdvertZoneConfig.m_advertType)
             {
@@ -134,21 +132,21 @@ namespace IxvoVia.Adverts.Provider
 
                     BannerRequester
                     .Create()
-                    .WithPlacementId(a_placementIdString)
+                    .WithPlacementId(placementIdString)
                     .WithCallback(requestCallback)
                     .Request();
                     break;
                 case AdvertTypeEnum.INTERSTITIAL:
                     InterstitialRequester
                     .Create()
-                    .WithPlacementId(a_placementIdString)
+                    .WithPlacementId(placementIdString)
                     .WithCallback(requestCallback)
                     .Request();
                     break;
                 case AdvertTypeEnum.OFFER_WALL:
                     OfferWallRequester
                     .Create()
-                    .WithPlacementId(a_placementIdString)
+                    .WithPlacementId(placementIdString)
                     .WithCallback(requestCallback)
                     .CloseOnRedirect(AdvertManager.Instance.IsOfferWallAutoClosed)
                     .Request();
@@ -157,7 +155,7 @@ namespace IxvoVia.Adverts.Provider
                     RewardedVideoRequester
                     .Create()
                     .NotifyUserOnCompletion(AdvertManager.Instance.IsUserNotifiedOnVideoComplete)
-                    .WithPlacementId(a_placementIdString)
+                    .WithPlacementId(placementIdString)
                     .WithCallback(requestCallback)
                     .Request();
                     break;
@@ -171,8 +169,8 @@ namespace IxvoVia.Adverts.Provider
         internal override void ShowAd(AbstractAdvertRequest a_abstractAdvertRequest)
         {
             // SHOW CACHED AD
-            Ad a_cachedAd = m_adCache.GetAd(a_abstractAdvertRequest.AdvertType, a_abstractAdvertRequest.AdvertTag, true, null);
-            if (a_cachedAd == null)
+            Ad cachedAd = m_adCache.GetAd(a_abstractAdvertRequest.AdvertType, a_abstractAdvertRequest.AdvertTag, true, null);
+            if (cachedAd == null)
             {
                 Debug.Log("[FYBER] - '" + a_abstractAdvertRequest.CurrentAdvertZoneConfig.m_advertType.ToString() + "' has no cached Ad for placement '" + a_abstractAdvertRequest.CurrentAdvertZoneConfig.m_advertTag.ToString() + "'");
                 return;
@@ -188,24 +186,24 @@ namespace IxvoVia.Adverts.Provider
 
                     // The cast gives null if the cached ad is not a BannerAd, which would fail on
                     // the next call.
-                    BannerAd a_cachedBannerAd = a_cachedAd as BannerAd;
+                    BannerAd cachedBannerAd = cachedAd as BannerAd;
 
                     if (AdvertManager.Instance.IsBannerPlacedAtBottom)
                     {
-                        a_cachedBannerAd.DisplayAtBottom().WithBannerAdCallback(bannerCallback).Start();
+                        cachedBannerAd.DisplayAtBottom().WithBannerAdCallback(bannerCallback).Start();
                     }
                     else
                     {
-                        a_cachedBannerAd.DisplayAtTop().WithBannerAdCallback(bannerCallback).Start();
+                        cachedBannerAd.DisplayAtTop().WithBannerAdCallback(bannerCallback).Start();
                     }
 
                     // Kept so HideAd can hide it and the next banner load can destroy it.
-                    m_activeBanner = a_cachedBannerAd;
+                    m_activeBanner = cachedBannerAd;
 
                     break;
                 default:
                     FyberAdvertCallback fyberCallback = new FyberAdvertCallback(a_abstractAdvertRequest);
-                    a_cachedAd.WithCallback(fyberCallback).Start();
+                    cachedAd.WithCallback(fyberCallback).Start();
                     break;
             }
             
