@@ -77,11 +77,11 @@ public class AssetServiceBootInstance : AbstractBootInstance
 		Reset();
 		foreach (var assetBundleGroup in InitialGroupsToLoad)
 		{
-			var assetBundleGroups = m_assetBundleGroupConfig.GetAssetBundleDefinitions(assetBundleGroup.Name);
+			var assetBundleDefinitions = m_assetBundleGroupConfig.GetAssetBundleDefinitions(assetBundleGroup.Name);
 			// Throws on a bundle name shared by two initial groups, since progress keys must be
 			// unique.
-			PopulateProgress(assetBundleGroups);
-			m_numOfBundles += assetBundleGroups.Count;
+			PopulateProgress(assetBundleDefinitions);
+			m_numOfBundles += assetBundleDefinitions.Count;
 
 			m_assetLoader.LoadGroup(assetBundleGroup.Name, DownloadComplete, DownloadError, DownloadProgress, a_assetLoadType);
 		}
@@ -174,9 +174,9 @@ public class AssetServiceBootInstance : AbstractBootInstance
 		}
 	}
 
-	private void PopulateProgress(List<AssetBundleDefinition> assetBundleDefinitions)
+	private void PopulateProgress(List<AssetBundleDefinition> a_assetBundleDefinitions)
 	{
-		foreach (var bundleDef in assetBundleDefinitions)
+		foreach (var bundleDef in a_assetBundleDefinitions)
 		{
 			m_totalProgress.Add(bundleDef.BundleName, 0);
 		}

@@ -42,7 +42,7 @@ namespace AssetBundleManagement
 		/// </summary>
 		public void LoadGroup( string a_groupName, Action< bool > a_completeEvent, Action< string, string > a_downloadErrorEvent, Action< float, string > a_downloadProgress, AssetLoadType a_assetLoadType )
 		{
-			AssetBundleGroup group = m_assetBundleGroupConfig.AssetBundleBundleGroupMap[ a_groupName ];
+			AssetBundleGroup group = m_assetBundleGroupConfig.AssetBundleGroupMap[ a_groupName ];
 			AssetBundleConfigFile config = a_assetLoadType == AssetLoadType.LOCAL ? LocalConfig : a_assetLoadType == AssetLoadType.REMOTE ? RemoteConfig : CachedConfig;
 			string path = GetLoadPath( group, a_assetLoadType );
 			int remaining = group.AssetBundleDefinitions.Count;

@@ -51,8 +51,7 @@ namespace AssetBundleManagement
 				throw new AssetNotFoundException( a_assetName, typeof( T ) );
 			}
 
-			var asset = bundle.LoadAsset< T >( a_assetName );
-			return asset;
+			return bundle.LoadAsset< T >( a_assetName );
 		}
 
 		private AssetBundle GetContainingBundleForAsset( string a_assetName )

@@ -21,7 +21,7 @@ namespace AssetBundleManagement.ConfigData
 		/// The map is built once on first access; groups added to the list afterwards are not in
 		/// it.
 		/// </summary>
-		public Dictionary< string, AssetBundleGroup > AssetBundleBundleGroupMap
+		public Dictionary< string, AssetBundleGroup > AssetBundleGroupMap
 		{
 			get
 			{
@@ -37,8 +37,7 @@ namespace AssetBundleManagement.ConfigData
 		{
 			get
 			{
-				const string assetBundleLoadPath = "AssetBundles";
-				return assetBundleLoadPath;
+				return "AssetBundles";
 			}
 		}
 
@@ -70,7 +69,7 @@ namespace AssetBundleManagement.ConfigData
 		/// </summary>
 		public List< AssetBundleDefinition > GetAssetBundleDefinitions( string a_groupName )
 		{
-			return AssetBundleBundleGroupMap[ a_groupName ].AssetBundleDefinitions;
+			return AssetBundleGroupMap[ a_groupName ].AssetBundleDefinitions;
 		}
 
 		private void CreateMap()
