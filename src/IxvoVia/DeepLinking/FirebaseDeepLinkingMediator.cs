@@ -1,6 +1,3 @@
-/// <summary>
-/// Handles the notification and deep linking code for firebase
-/// </summary>
 using System.Collections.Generic;
 using UnityEngine;
 using Firebase;
@@ -11,6 +8,9 @@ using System.Linq;
 
 namespace IxvoVia.DeepLinking
 {
+	/// <summary>
+	/// Handles the notification and deep linking code for firebase
+	/// </summary>
 	public class FirebaseDeepLinkingMediator : AbstractDeepLinkingListener
 	{
 		protected override void InitListeners()
@@ -19,7 +19,7 @@ namespace IxvoVia.DeepLinking
 			// This is set before the handlers are attached so a token is requested as soon as
 			// messaging starts.
 			FirebaseMessaging.TokenRegistrationOnInitEnabled = true;
-			if (CheckDependancies())
+			if (CheckDependencies())
 			{
 				Debug.Log("firebase active");
 			} else
@@ -68,7 +68,7 @@ namespace IxvoVia.DeepLinking
 			}
 		}
 
-		static bool CheckDependancies()
+		static bool CheckDependencies()
 		{
 			
 			DependencyStatus dependencyStatus = FirebaseApp.CheckDependencies();

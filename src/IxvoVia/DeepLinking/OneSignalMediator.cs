@@ -1,11 +1,11 @@
-/// <summary>
-/// Handles the notification and deep linking code for one signal
-/// </summary>
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace IxvoVia.DeepLinking
 {
+	/// <summary>
+	/// Handles the notification and deep linking code for one signal
+	/// </summary>
 	public class OneSignalMediator : AbstractDeepLinkingListener
 	{
 		[SerializeField]
